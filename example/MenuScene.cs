@@ -44,10 +44,10 @@ public class MenuScene
 
     static T Make<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
 
-    // Start once, Update every frame, then due Invokes and coroutines, until a level is loaded.
+    // Start once, Update every frame, then due Invokes and coroutines.
     public void Frames(float seconds)
     {
-        for (int frame = 0; frame < seconds / FrameTime + 2 && Application.loadedLevelName == ""; frame++)
+        for (int frame = 0; frame < seconds / FrameTime + 2; frame++)
         {
             Time.time += FrameTime;
             List<MonoBehaviour> behaviours = GameObject.all.Where(o => o.activeSelf)

@@ -154,7 +154,11 @@ public class NguiMainContorller : MonoBehaviour
 
         if (JsonParsing.str_SAinterstitial_onloading == "1")
         {
-            StartCoroutine(ShowAdWhenReady());
+            // The load below destroys this menu and its coroutines, so the wait for the ad runs on
+            // an object that is kept.
+            GameObject adWaiter = new GameObject("AdWaiter");
+            DontDestroyOnLoad(adWaiter);
+            adWaiter.AddComponent<AdWaiter>().StartCoroutine(ShowAdWhenReady());
         }
 
         Application.LoadLevel("practice");
@@ -177,7 +181,11 @@ public class NguiMainContorller : MonoBehaviour
 
         if (JsonParsing.str_SAinterstitial_onloading == "1")
         {
-            StartCoroutine(ShowAdWhenReady());
+            // The load below destroys this menu and its coroutines, so the wait for the ad runs on
+            // an object that is kept.
+            GameObject adWaiter = new GameObject("AdWaiter");
+            DontDestroyOnLoad(adWaiter);
+            adWaiter.AddComponent<AdWaiter>().StartCoroutine(ShowAdWhenReady());
         }
 
         Application.LoadLevel("Hud");

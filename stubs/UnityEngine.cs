@@ -18,6 +18,8 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
 
+        public static void DontDestroyOnLoad(GameObject target) => target.kept = true;
+
         internal bool Call(string methodName)
         {
             MethodInfo method = GetType().GetMethod(methodName,
@@ -55,6 +57,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public readonly string name;
         public string tag = "Untagged";
+        internal bool kept;
 
         public GameObject(string name)
         {
@@ -142,8 +145,10 @@ namespace UnityEngine
     {
         public static string loadedLevelName { get; internal set; } = "";
 
+        // Objects not kept with DontDestroyOnLoad go, and their coroutines and Invokes with them.
         public static void LoadLevel(string name)
         {
+            GameObject.all.RemoveAll(o => !o.kept);
             loadedLevelName = name;
             Console.WriteLine("Level loaded: " + name);
         }

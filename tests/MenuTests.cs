@@ -262,7 +262,9 @@ public class MenuTests
         {
             Open().Send(button);
             string shown = printed.ToString().Split("Unity Ads: initialised").Last();
-            Assert.Contains("AdMob: interstitial shown\nAdMob: interstitial requested\nUnity Ads: ad shown", shown.ReplaceLineEndings("\n"));
+            Assert.Contains("AdMob: interstitial shown\nAdMob: interstitial requested\n", shown.ReplaceLineEndings("\n"));
+            // The Unity ad is not ready yet, and when the game starts it comes after the load.
+            Assert.Contains("Unity Ads: ad shown", shown.Split("AdMob: interstitial requested").Last());
         }
     }
 
