@@ -609,7 +609,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player1") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 200;
-                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
                         spritesLocks[0].SetActive(false);
                     }
                     PlayerPrefs.SetInt("Player1", 1);
@@ -627,7 +627,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player2") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 300;
-                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
                     }
                     
                         spritesLocks[1].SetActive(false);
@@ -644,7 +644,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player3") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 400;
-                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
                     }
                     spritesLocks[2].SetActive(false);
                     PlayerPrefs.SetInt("Player3", 1);
@@ -659,7 +659,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player4") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 400;
-                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
                     }
                     spritesLocks[3].SetActive(false);
                     PlayerPrefs.SetInt("Player4", 1);
@@ -675,7 +675,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player5") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 500;
-                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
                     }
                     spritesLocks[4].SetActive(false);
                     PlayerPrefs.SetInt("Player5", 1);
