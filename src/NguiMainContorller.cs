@@ -113,8 +113,7 @@ public class NguiMainContorller : MonoBehaviour
         }
         // Volume and mute are kept apart, so muting leaves the saved slider level untouched.
         Music.value = PlayerPrefs.GetFloat("Music");
-        GameObject gg = GameObject.FindGameObjectWithTag("MainCamera");
-        gg.audio.volume = PlayerPrefs.GetFloat("Music");
+        GameObject.FindGameObjectWithTag("MainCamera").audio.volume = PlayerPrefs.GetFloat("Music");
 
         // Lock sprite i-1 belongs to pref "Player i". Rider 0 has no lock, and spritesLocks needs
         // at least four entries here.
@@ -338,20 +337,17 @@ public class NguiMainContorller : MonoBehaviour
         MusicVal = Music.value;
         PlayerPrefs.SetFloat("Music", MusicVal);
         Debug.Log("" + MusicVal);
-        GameObject gg = GameObject.FindGameObjectWithTag("MainCamera");
-        gg.audio.volume = MusicVal;
+        GameObject.FindGameObjectWithTag("MainCamera").audio.volume = MusicVal;
     }
 
     void AudioOff()
     {
-        GameObject gg = GameObject.FindGameObjectWithTag("MainCamera");
-        gg.audio.mute = true;
+        GameObject.FindGameObjectWithTag("MainCamera").audio.mute = true;
         PlayerPrefs.SetInt("MusicStatus", 0);
     }
     void AudioON()
     {
-        GameObject gg = GameObject.FindGameObjectWithTag("MainCamera");
-        gg.audio.mute = false;
+        GameObject.FindGameObjectWithTag("MainCamera").audio.mute = false;
         PlayerPrefs.SetInt("MusicStatus", 1);
     }
 
@@ -402,8 +398,7 @@ public class NguiMainContorller : MonoBehaviour
 
          // Centers the list on Item01 now, then WaitHorseSeletion does it again half a second
          // later.
-         UICenterOnClick cnt = Item01.gameObject.GetComponent<UICenterOnClick>();
-         cnt.SendMessage("OnClick");
+         Item01.gameObject.GetComponent<UICenterOnClick>().SendMessage("OnClick");
 
          Debug.Log("a");
          
@@ -417,8 +412,7 @@ public class NguiMainContorller : MonoBehaviour
 
     void WaitHorseSeletion()
     {
-        UICenterOnClick cnt = Item01.gameObject.GetComponent<UICenterOnClick>();
-        cnt.SendMessage("OnClick");
+        Item01.gameObject.GetComponent<UICenterOnClick>().SendMessage("OnClick");
     }
     
     void RevHorseeSelection()
