@@ -271,62 +271,62 @@ public class NguiMainContorller : MonoBehaviour
 
     void ShowControlPannel()
     {
-        SettingPannel.gameObject.SetActive(false);
-        ControlsPannel.gameObject.SetActive(true);
+        SettingPannel.SetActive(false);
+        ControlsPannel.SetActive(true);
     }
 
     void HideControlPannel()
     {
-        SettingPannel.gameObject.SetActive(true);
-        ControlsPannel.gameObject.SetActive(false);
+        SettingPannel.SetActive(true);
+        ControlsPannel.SetActive(false);
     }
 
     void ShowLanguagesPannel()
     {
-        SettingPannel.gameObject.SetActive(false);
-        LanguagesPannel.gameObject.SetActive(true);
+        SettingPannel.SetActive(false);
+        LanguagesPannel.SetActive(true);
     }
 
     void HideLanguagesPannel()
     {
-        SettingPannel.gameObject.SetActive(true);
-        LanguagesPannel.gameObject.SetActive(false);
+        SettingPannel.SetActive(true);
+        LanguagesPannel.SetActive(false);
     }
 
     void ShowConnectPannel()
     {
-        ConnectPannel.gameObject.SetActive(true);
-        SettingPannel.gameObject.SetActive(false);
+        ConnectPannel.SetActive(true);
+        SettingPannel.SetActive(false);
     }
 
     void HideConnectPannel()
     {
-        ConnectPannel.gameObject.SetActive(false);
-        SettingPannel.gameObject.SetActive(true);
+        ConnectPannel.SetActive(false);
+        SettingPannel.SetActive(true);
     }
 
     void ShowHelpPannel()
     {
-        HelpPannell.gameObject.SetActive(true);
-        SettingPannel.gameObject.SetActive(false);
+        HelpPannell.SetActive(true);
+        SettingPannel.SetActive(false);
     }
 
     void HideHelpPannel()
     {
-        HelpPannell.gameObject.SetActive(false);
-        SettingPannel.gameObject.SetActive(true);
+        HelpPannell.SetActive(false);
+        SettingPannel.SetActive(true);
     }
 
     void ShowStorePannel()
     {
-        StorePannel.gameObject.SetActive(true);
-        MenuPannel.gameObject.SetActive(false);
+        StorePannel.SetActive(true);
+        MenuPannel.SetActive(false);
     }
 
     void HideStorePannel()
     {
-        StorePannel.gameObject.SetActive(false);
-        MenuPannel.gameObject.SetActive(true);
+        StorePannel.SetActive(false);
+        MenuPannel.SetActive(true);
     }
     /// <summary>
     /// Saves every slider change at once, so the level holds even if the menu is left without
@@ -398,7 +398,7 @@ public class NguiMainContorller : MonoBehaviour
 
          // Centers the list on Item01 now, then WaitHorseSeletion does it again half a second
          // later.
-         Item01.gameObject.GetComponent<UICenterOnClick>().SendMessage("OnClick");
+         Item01.GetComponent<UICenterOnClick>().SendMessage("OnClick");
 
          Debug.Log("a");
          
@@ -412,7 +412,7 @@ public class NguiMainContorller : MonoBehaviour
 
     void WaitHorseSeletion()
     {
-        Item01.gameObject.GetComponent<UICenterOnClick>().SendMessage("OnClick");
+        Item01.GetComponent<UICenterOnClick>().SendMessage("OnClick");
     }
     
     void RevHorseeSelection()

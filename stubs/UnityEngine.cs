@@ -66,7 +66,6 @@ namespace UnityEngine
         }
 
         public bool activeSelf { get; private set; } = true;
-        public GameObject gameObject => this;
         public AudioSource audio => GetComponent<AudioSource>();
 
         public void SetActive(bool value) => activeSelf = value;
