@@ -603,7 +603,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player1") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 200;
-                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
                         spritesLocks[0].SetActive(false);
                     }
                     PlayerPrefs.SetInt("Player1", 1);
@@ -621,7 +621,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player2") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 300;
-                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
                     }
                     
                         spritesLocks[1].SetActive(false);
@@ -638,7 +638,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player3") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 400;
-                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
                     }
                     spritesLocks[2].SetActive(false);
                     PlayerPrefs.SetInt("Player3", 1);
@@ -653,7 +653,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player4") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 400;
-                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
                     }
                     spritesLocks[3].SetActive(false);
                     PlayerPrefs.SetInt("Player4", 1);
@@ -669,7 +669,7 @@ public class NguiMainContorller : MonoBehaviour
                     if (PlayerPrefs.GetInt("Player5") == 0)
                     {
                         PurchaseHolder = PurchaseHolder - 500;
-                        PlayerPrefs.SetInt("TotalCoins", PurchaseHolder);
+                        PlayerPrefs.SetInt("TotalCoins", (int)PurchaseHolder);
                     }
                     spritesLocks[4].SetActive(false);
                     PlayerPrefs.SetInt("Player5", 1);
